@@ -42,7 +42,9 @@ namespace MinoTia.Imaging
 			ImageAttributes ia = new ImageAttributes();
 
 			ColorMatrix cm = new ColorMatrix();
+			// Each channel becomes 1 - c: scaled by -1, then offset by the translation row.
 			cm.Matrix00 = cm.Matrix11 = cm.Matrix22 = -1;
+			cm.Matrix40 = cm.Matrix41 = cm.Matrix42 = 1;
 		
 			ia.SetColorMatrix(cm);
 

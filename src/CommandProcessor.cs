@@ -44,9 +44,12 @@ namespace MinoTia.Imaging
 				//For overflow
 				if (_st.Count == MAX_UNDO_LEVEL)
 				{
-					// A full stack drops all history, not just the oldest command, so after the
-					// fifth command only the newest one can be undone.
+					// A full stack drops only its oldest command, so the last MAX_UNDO_LEVEL
+					// commands stay undoable. ToArray lists the newest first.
+					object[] held = _st.ToArray();
 					_st.Clear();
+					for (int i = held.Length - 2; i >= 0; i--)
+						_st.Push(held[i]);
 				}
 
 				// The command is pushed before it runs, so it stays undoable even when Execute

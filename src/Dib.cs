@@ -34,9 +34,9 @@ namespace MinoTia.Imaging
 			// with 256 RGBQUAD entries puts them 40 + 1024 = 1064 bytes in.
 			short paletteSize = PaletteSize(lpbi, bih);
 			// the bitmap is allways at the end of the image
-			IntPtr bmptr = new System.IntPtr( (int)lpbi + bih.biSize + paletteSize );
+			IntPtr bmptr = new System.IntPtr( (long)lpbi + bih.biSize + paletteSize );
 
-			int hBmp = Gdi32.CreateDIBitmap(hdc, lpbi,
+			IntPtr hBmp = Gdi32.CreateDIBitmap(hdc, lpbi,
 				Gdi32.CBM_INIT, bmptr, lpbi, Gdi32.DIB_RGB_COLORS);
 
 			// give it back to windows
@@ -45,7 +45,7 @@ namespace MinoTia.Imaging
 			// bmptr points into the locked block, so it is unlocked only after CreateDIBitmap has
 			// copied the bits.
 			Kernel32.GlobalUnlock(hdib);
-			return new System.IntPtr( hBmp );
+			return hBmp;
 		}
 
 		/// <summary>
@@ -68,7 +68,7 @@ namespace MinoTia.Imaging
 
 			
 			IntPtr lpbi = Kernel32.GlobalLock(hBM);
-			IntPtr lpBits = new IntPtr((int)lpbi);
+			IntPtr lpBits = new IntPtr((long)lpbi);
 			
 			BITMAPINFO b = new BITMAPINFO();
 			Marshal.PtrToStructure(lpbi, b);
@@ -88,28 +88,28 @@ namespace MinoTia.Imaging
 			{
 
 				hBMPtr = Kernel32.GlobalLock(hTempDIB);
-				h = new IntPtr((int)hBMPtr);
+				h = new IntPtr((long)hBMPtr);
 				
 				int biTotalLength = Marshal.SizeOf(typeof(BITMAPINFOHEADER));
 				biTotalLength += b.bmiHeader.biClrUsed * Marshal.SizeOf(typeof(RGBQUAD));
 				// Rows are padded to a 4-byte boundary, so width 10 at 24 bits gives (240 + 31) /
 				// 32 * 4 = 28 bytes.
 				wBytes = (biWidth*biBitCount+31)/32 * 4;
-				biTotalLength += wBytes*(biHeight-1);
-				lpbi = new IntPtr((int)lpbi + biTotalLength - wBytes);
+				biTotalLength += wBytes*biHeight;
+				lpbi = new IntPtr((long)lpbi + biTotalLength - wBytes);
 
 				int lineCounter;
-				// The source walks backwards one stride per pass while the destination advances,
-				// copying biHeight - 1 rows.
-				for (lineCounter = 1; lineCounter < biHeight; lineCounter++)
+				// The source walks backwards from the last row one stride per pass while the
+				// destination advances, copying all biHeight rows.
+				for (lineCounter = 0; lineCounter < biHeight; lineCounter++)
 				{
 					Kernel32.CopyMemory(hBMPtr, lpbi, wBytes);
-					lpbi = new IntPtr((int)lpbi - wBytes);
+					lpbi = new IntPtr((long)lpbi - wBytes);
 
-					hBMPtr = new IntPtr((int)hBMPtr + wBytes);
+					hBMPtr = new IntPtr((long)hBMPtr + wBytes);
 				}
 
-				lpbiPtr = new IntPtr((int)(lpBits) + Marshal.SizeOf(typeof(BITMAPINFOHEADER)) + 
+				lpbiPtr = new IntPtr((long)(lpBits) + Marshal.SizeOf(typeof(BITMAPINFOHEADER)) + 
 					b.bmiHeader.biClrUsed * Marshal.SizeOf(typeof(RGBQUAD)));
 				// The reordered rows go back over the pixel area that starts right after the color
 				// table.
@@ -118,7 +118,7 @@ namespace MinoTia.Imaging
 				if (PixType == 2)
 				{
 
-					lpbiPtr = new IntPtr((int)(lpBits) + Marshal.SizeOf(typeof(BITMAPINFOHEADER)) + 
+					lpbiPtr = new IntPtr((long)(lpBits) + Marshal.SizeOf(typeof(BITMAPINFOHEADER)) + 
 						b.bmiHeader.biClrUsed * Marshal.SizeOf(typeof(RGBQUAD)));
 					APixel = (short)b.bmiHeader.biWidth;
 
@@ -131,19 +131,19 @@ namespace MinoTia.Imaging
 						for(j=0;j<APixel;j++)
 						{
 							R = Marshal.ReadByte(h);
-							IntPtr temp = new IntPtr((int)h + 2 * Marshal.SizeOf(typeof(byte)));
+							IntPtr temp = new IntPtr((long)h + 2 * Marshal.SizeOf(typeof(byte)));
 							
 							B = Marshal.ReadByte(temp);
 
 							Marshal.WriteByte(h, B);
 							Marshal.WriteByte(temp, R);
 
-							h = new IntPtr((int)h + 3 * Marshal.SizeOf(typeof(byte)));
+							h = new IntPtr((long)h + 3 * Marshal.SizeOf(typeof(byte)));
 						}
 
 						// Each row starts a full stride on, which skips the padding bytes after
 						// the last pixel.
-						lpbiPtr = new IntPtr((int)lpbiPtr + wBytes);
+						lpbiPtr = new IntPtr((long)lpbiPtr + wBytes);
 					}
 
 				}

@@ -266,6 +266,8 @@ namespace MinoTia.Imaging
 	}
 
 	#region EventArg classes
+	public delegate void SelectedItemChangingEventHandler(object sender, SelectedItemChangingEventArgs args);
+
 	public class SelectedItemChangingEventArgs : EventArgs
 	{
 		private ImageItem _old = null;

@@ -24,6 +24,20 @@ namespace MinoTia.Imaging {
             // made on one page are kept when another page is selected.
             _lstImage.SelectedItemChanging += new SelectedItemChangingEventHandler(_lstImage_SelectedItemChanging);
             Init();
+
+            // Each Settings command runs its Execute, then every Update shows the choice.
+            _cmdShowUI.Click += new Janus.Windows.UI.CommandBars.CommandEventHandler(_acShowUI_Execute);
+            _cmdNativeTransfer.Click += new Janus.Windows.UI.CommandBars.CommandEventHandler(_acNativeTransfer_Execute);
+            _cmdFileTransfer.Click += new Janus.Windows.UI.CommandBars.CommandEventHandler(_acFileTransfer_Execute);
+            _cmdMemTransfer.Click += new Janus.Windows.UI.CommandBars.CommandEventHandler(_acMemTransfer_Execute);
+            EventHandler update = new EventHandler(_acShowUI_Update);
+            update += new EventHandler(_acNativeTransfer_Update);
+            update += new EventHandler(_acFileTransfer_Update);
+            update += new EventHandler(_acMemTransfer_Update);
+            foreach (Janus.Windows.UI.CommandBars.UICommand cmd in new Janus.Windows.UI.CommandBars.UICommand[] { _cmdShowUI, _cmdNativeTransfer, _cmdFileTransfer, _cmdMemTransfer }) {
+                cmd.Click += delegate(object s, Janus.Windows.UI.CommandBars.CommandEventArgs e) { update(s, e); };
+            }
+            update(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -141,6 +155,7 @@ namespace MinoTia.Imaging {
             }
             _tw.ShowUI = _showUi;
             _tw.ADF = adf;
+            _tw.TransferType = _transferType;
             _tw.Acquire();
         }
 
@@ -158,34 +173,42 @@ namespace MinoTia.Imaging {
         }
 
         private void _acShowUI_Execute(object sender, EventArgs e) {
+            _showUi = !_showUi;
         }
 
         private void _acShowUI_Update(object sender, EventArgs e) {
+            _cmdShowUI.Checked = _showUi;
         }
 
         private void _acFileTransfer_Execute(object sender, EventArgs e) {
+            _transferType = MinoTia.Imaging.TwainLib.TwainTransferType.File;
         }
 
         private void _acFileTransfer_Update(object sender, EventArgs e) {
+            _cmdFileTransfer.Checked = _transferType == MinoTia.Imaging.TwainLib.TwainTransferType.File;
         }
 
         private void _acNativeTransfer_Execute(object sender, EventArgs e) {
+            _transferType = MinoTia.Imaging.TwainLib.TwainTransferType.Native;
         }
 
         private void _acNativeTransfer_Update(object sender, EventArgs e) {
+            _cmdNativeTransfer.Checked = _transferType == MinoTia.Imaging.TwainLib.TwainTransferType.Native;
         }
 
         private void _acMemTransfer_Execute(object sender, EventArgs e) {
+            _transferType = MinoTia.Imaging.TwainLib.TwainTransferType.Memory;
         }
 
         private void _acMemTransfer_Update(object sender, EventArgs e) {
+            _cmdMemTransfer.Checked = _transferType == MinoTia.Imaging.TwainLib.TwainTransferType.Memory;
         }
 
         private void _imgEditor_ImageChanged(object sender, EventArgs args) {
             ImageItem current = _lstImage.SelectedItem;
             if(current != null) {
                 current.Image = _imgEditor.Image;
-                _lstImage.Invalidate();
+                _lstImage.Invalidate(true);
             }
         }
 

@@ -77,7 +77,7 @@ namespace MinoTia.Imaging
 
         protected override Cursor Cursor
         {
-            get { return MinoTia.Imaging.Properties.Resources.ResourceManager.GetObject("Zoomin", MinoTia.Imaging.Properties.Resources.Culture) as Cursor; }
+            get { return new Cursor(new System.IO.MemoryStream(MinoTia.Imaging.Properties.Resources.Zoomin)); }
         }
 	}
 }

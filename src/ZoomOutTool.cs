@@ -30,7 +30,7 @@ namespace MinoTia.Imaging
 
         protected override Cursor Cursor
         {
-            get { return  MinoTia.Imaging.Properties.Resources.ResourceManager.GetObject("Zoomout", MinoTia.Imaging.Properties.Resources.Culture) as Cursor;}
+            get { return new Cursor(new System.IO.MemoryStream(MinoTia.Imaging.Properties.Resources.Zoomout));}
         }
     }
 }

@@ -85,10 +85,10 @@ namespace MinoTia.Imaging.Win32
 	                            );
 
         /// <summary>
-        /// Returns the bitmap handle as int.
+        /// Returns the bitmap handle, or Zero on failure.
         /// </summary>
         [DllImport("gdi32.dll")]
-        public static extern int CreateDIBitmap(
+        public static extern IntPtr CreateDIBitmap(
                IntPtr hDC,
                IntPtr lpInfoHeader,
                int dwUsage,

@@ -6,6 +6,10 @@ namespace MinoTia.Imaging.Win32 {
    /// Imports for the global-memory functions of kernel32.
    /// </summary>
    public class Kernel32 {
+      /// <summary>
+      /// GMEM_MOVEABLE | GMEM_ZEROINIT.
+      /// </summary>
+      public const int GHND = 0x0042;
       [DllImport("kernel32.dll", EntryPoint="GlobalAlloc", ExactSpelling=true)]
       public static extern IntPtr GlobalAlloc(int flags, int size);
       [DllImport("kernel32.dll", EntryPoint="GlobalLock", ExactSpelling=true)]
