@@ -24,6 +24,7 @@ namespace MinoTia.Imaging
 		{
 			_surface.Dock = DockStyle.Fill;
 			_toolBar.Dock = DockStyle.Top;
+			_toolBar.LayoutStyle = ToolStripLayoutStyle.Flow;
 			this.Controls.Add(_surface);
 			this.Controls.Add(_toolBar);
 

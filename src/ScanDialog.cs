@@ -35,7 +35,7 @@ namespace MinoTia.Imaging {
             update += new EventHandler(_acFileTransfer_Update);
             update += new EventHandler(_acMemTransfer_Update);
             foreach (Janus.Windows.UI.CommandBars.UICommand cmd in new Janus.Windows.UI.CommandBars.UICommand[] { _cmdShowUI, _cmdNativeTransfer, _cmdFileTransfer, _cmdMemTransfer }) {
-                cmd.Click += delegate(object s, Janus.Windows.UI.CommandBars.CommandEventArgs e) { update(s, e); };
+                cmd.Click += delegate { update(this, EventArgs.Empty); };
             }
             update(this, EventArgs.Empty);
         }

@@ -31,7 +31,6 @@ int32_t GlobalUnlock(void *handle);
 #define MSG_NULL 0x0000
 #define MSG_GET 0x0001
 #define MSG_GETDEFAULT 0x0003
-#define MSG_GETFIRST 0x0004
 #define MSG_SET 0x0006
 #define MSG_RESET 0x0007
 #define MSG_XFERREADY 0x0101
@@ -432,7 +431,6 @@ uint16_t DSM_Entry(TW_IDENTITY *origin, TW_IDENTITY *dest, uint32_t dg, uint16_t
         return TWRC_FAILURE;
     switch (msg) {
     case MSG_GETDEFAULT:
-    case MSG_GETFIRST:
     case MSG_USERSELECT:
         fill_identity(data);
         return TWRC_SUCCESS;
