@@ -2,7 +2,7 @@
  * Stand-in for the parts of Windows' kernel32, user32 and gdi32 that MinoTia.Imaging.Win32 calls,
  * for running under Mono on Linux (MinoTia.Imaging.dll.config maps the three DLLs here).
  *
- * Global memory: a handle is a block with a small header; GlobalLock gives the bytes after it.
+ * Global memory: a handle is the block itself, so GlobalLock gives the handle back.
  * CreateDIBitmap makes a libgdiplus bitmap from a packed DIB's header and bits: under Mono that
  * bitmap is what Image.FromHbitmap takes as an HBITMAP, and DeleteObject disposes it.
  */
@@ -12,7 +12,6 @@
 #include <time.h>
 
 #define GMEM_ZEROINIT 0x0040
-#define HEADER_SIZE 16
 #define CBM_INIT 4
 #define BI_RGB 0
 
@@ -63,18 +62,14 @@ int GdipDisposeImage(void *image);
 
 void *GlobalAlloc(uint32_t flags, int32_t size)
 {
-    uint8_t *block;
     if (size < 0)
         return NULL;
-    block = (flags & GMEM_ZEROINIT) ? calloc(1, HEADER_SIZE + (size_t)size) : malloc(HEADER_SIZE + (size_t)size);
-    if (block != NULL)
-        *(size_t *)block = (size_t)size;
-    return block;
+    return (flags & GMEM_ZEROINIT) ? calloc(1, (size_t)size) : malloc((size_t)size);
 }
 
 void *GlobalLock(void *handle)
 {
-    return handle == NULL ? NULL : (uint8_t *)handle + HEADER_SIZE;
+    return handle;
 }
 
 int32_t GlobalUnlock(void *handle)
