@@ -95,12 +95,10 @@ namespace MinoTia.Imaging
 			if (_bmdrag)
 			{
 				_bmdrag = false;					
+				NormalizeScPoint(ref p);
+				EndSelection(_gs.GscToGoc(p));
+				_gs.Invalidate();
 			}
-			// This runs even when no drag started, so EndSelection receives the release point on
-			// every mouse up.
-			NormalizeScPoint(ref p);
-			EndSelection(_gs.GscToGoc(p));
-			_gs.Invalidate();
 		}
 		protected virtual void OnMouseMove(object sender, MouseEventArgs e)
 		{

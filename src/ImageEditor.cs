@@ -46,7 +46,8 @@ namespace MinoTia.Imaging
 		}
 
 		/// <summary>
-		/// The page shown; null clears the view. A new page starts a new undo history.
+		/// The page shown; null clears the view. A new page starts without shapes and with a new
+		/// undo history.
 		/// </summary>
 		public Image Image
 		{
@@ -54,6 +55,7 @@ namespace MinoTia.Imaging
 			set
 			{
 				_surface.Image = value;
+				_surface.Shapes.Clear();
 				_cp.Reset();
 			}
 		}

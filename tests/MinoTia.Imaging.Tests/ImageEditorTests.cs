@@ -90,7 +90,7 @@ namespace MinoTia.Imaging.Tests
         }
 
         [Fact]
-        public void ZoomTools_StepOnClickAndFitADraggedRectangle()
+        public void ZoomTools_StepOnClickFitADraggedRectangleAndIgnoreAPressOutsideThePage()
         {
             IGraphicSurface surface = (IGraphicSurface)_surface;
             _editor.Image = Ui.Page(100, 80, Color.White);
@@ -107,10 +107,15 @@ namespace MinoTia.Imaging.Tests
             Click("Zoom In");
             Drag(0, 0, 50, 20);
             Assert.Equal(_surface.ClientSize.Width / 50f, surface.Zoom, 3);
+
+            // A press beside the page starts no drag, so its release zooms nothing.
+            surface.Zoom = 0.5f;
+            Drag(300, 200, 300, 200);
+            Assert.Equal(0.5f, surface.Zoom, 3);
         }
 
         [Fact]
-        public void Draw_DragAddsAShape()
+        public void Draw_DragAddsAShapeThatANewPageClears()
         {
             _editor.Image = Ui.Page(100, 80, Color.White);
 
@@ -118,6 +123,8 @@ namespace MinoTia.Imaging.Tests
             Drag(5, 5, 40, 30);
 
             Assert.Single(((IGraphicSurface)_surface).Shapes);
+            _editor.Image = Ui.Page(100, 80, Color.White);
+            Assert.Empty(((IGraphicSurface)_surface).Shapes);
         }
 
         [Fact]

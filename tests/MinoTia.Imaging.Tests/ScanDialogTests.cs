@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -122,6 +123,27 @@ namespace MinoTia.Imaging.Tests
 
             Assert.Same(editor.Image, _dlg.Images[0]);
             Assert.Equal(Color.Black.ToArgb(), ((Bitmap)_dlg.Images[0]).GetPixel(0, 0).ToArgb());
+        }
+
+        [Fact]
+        public void FromFile_GivesEachPageOfATiff()
+        {
+            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "pages.tif");
+
+            List<Image> pages = (List<Image>)Ui.Call(_dlg, "FromFile", path);
+
+            Assert.Equal(new[] { new Size(6, 4), new Size(3, 5), new Size(4, 2) }, pages.ConvertAll(page => page.Size));
+            Assert.Equal(new[] { Color.FromArgb(200, 30, 30).ToArgb(), Color.FromArgb(30, 30, 200).ToArgb(), Color.FromArgb(30, 160, 30).ToArgb() },
+                pages.ConvertAll(page => ((Bitmap)page).GetPixel(page.Width - 1, page.Height - 1).ToArgb()));
+        }
+
+        [Fact]
+        public void SelectSource_ThenAcquire_ScansThePage()
+        {
+            Entry("&Image", "Select Source").PerformClick();
+
+            Scan("Acquire", 1);
+            AssertPage(_dlg.Images[0], 101, 40);
         }
     }
 }
