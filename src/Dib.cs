@@ -91,7 +91,7 @@ namespace MinoTia.Imaging
 				h = new IntPtr((long)hBMPtr);
 				
 				int biTotalLength = Marshal.SizeOf(typeof(BITMAPINFOHEADER));
-				biTotalLength += b.bmiHeader.biClrUsed * Marshal.SizeOf(typeof(RGBQUAD));
+				biTotalLength += PaletteSize(lpBits, b.bmiHeader);
 				// Rows are padded to a 4-byte boundary, so width 10 at 24 bits gives (240 + 31) /
 				// 32 * 4 = 28 bytes.
 				wBytes = (biWidth*biBitCount+31)/32 * 4;
@@ -110,7 +110,7 @@ namespace MinoTia.Imaging
 				}
 
 				lpbiPtr = new IntPtr((long)(lpBits) + Marshal.SizeOf(typeof(BITMAPINFOHEADER)) + 
-					b.bmiHeader.biClrUsed * Marshal.SizeOf(typeof(RGBQUAD)));
+					PaletteSize(lpBits, b.bmiHeader));
 				// The reordered rows go back over the pixel area that starts right after the color
 				// table.
 				Kernel32.CopyMemory(lpbiPtr, h, biSizeImage);
@@ -119,7 +119,7 @@ namespace MinoTia.Imaging
 				{
 
 					lpbiPtr = new IntPtr((long)(lpBits) + Marshal.SizeOf(typeof(BITMAPINFOHEADER)) + 
-						b.bmiHeader.biClrUsed * Marshal.SizeOf(typeof(RGBQUAD)));
+						PaletteSize(lpBits, b.bmiHeader));
 					APixel = (short)b.bmiHeader.biWidth;
 
 					int i;

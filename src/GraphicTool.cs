@@ -112,12 +112,12 @@ namespace MinoTia.Imaging
 		}
 		/// <summary>
 		/// Clamps the point in screen coordinates: below the clip rectangle's X or Y it is raised
-		/// to them, and above its Width or Height it is lowered to them.
+		/// to them, and above its Right or Bottom it is lowered to them.
 		/// </summary>
 		protected virtual void NormalizeScPoint(ref Point p)
 		{
 			Rectangle rectClip = _gs.ScreenClipRectangle;
-			Point pic = new Point(rectClip.Width, rectClip.Height);
+			Point pic = new Point(rectClip.Right, rectClip.Bottom);
 			if (p.X < rectClip.X)
 				p.X = rectClip.X;
 			if (p.Y < rectClip.Y)

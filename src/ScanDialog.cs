@@ -105,16 +105,18 @@ namespace MinoTia.Imaging {
             // Multi-page files are split page by page; a single-page file is added as loaded.
             if (original.GetFrameCount(System.Drawing.Imaging.FrameDimension.Page) > 1) {
                 for (int i = 0; i < original.GetFrameCount(System.Drawing.Imaging.FrameDimension.Page); ++i) {
-                    // Each page is drawn onto a new bitmap of the same size, because the loaded
-                    // image shows only its active frame and a page shares that one object.
+                    // Each page is drawn onto a new bitmap of the same size and resolution, because
+                    // the loaded image shows only its active frame and a page shares that one object.
                     original.SelectActiveFrame(System.Drawing.Imaging.FrameDimension.Page, i);
-                    Image current = new Bitmap(original.Width, original.Height);
+                    Bitmap current = new Bitmap(original.Width, original.Height);
+                    current.SetResolution(original.HorizontalResolution, original.VerticalResolution);
                     Graphics g = Graphics.FromImage(current);
                     g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.NearestNeighbor;
                     g.DrawImageUnscaled(original, 0, 0);
                     g.Dispose();
                     images.Add(current);
                 }
+                original.Dispose();
             } else {
                 images.Add(original);
             }

@@ -52,11 +52,12 @@ namespace MinoTia.Imaging
         }
 
         /// <summary>
-        /// Removing straight from InnerList skips OnRemoveComplete, so no change event fires here.
+        /// Removing straight from InnerList skips OnRemoveComplete, so the event is raised here.
         /// </summary>
         public void Remove(Shape shape)
         {
             this.InnerList.Remove(shape);
+            OnShapeCollectionChanged();
         }
 
         public void Draw(Graphics g)

@@ -352,9 +352,13 @@ namespace MinoTia.Imaging.TwainLib
 			bih.biBitCount = info.BitsPerPixel;
 			int stride = (bih.biWidth * bih.biBitCount + 31) / 32 * 4;
 			bih.biSizeImage = stride * bih.biHeight;
-			IntPtr hdib = Kernel32.GlobalAlloc(Kernel32.GHND, bih.biSize + bih.biSizeImage);
+			// A page of 8 bits or fewer gets its implied color table: a gray ramp from black.
+			int palette = Dib.PaletteSize(IntPtr.Zero, bih);
+			IntPtr hdib = Kernel32.GlobalAlloc(Kernel32.GHND, bih.biSize + palette + bih.biSizeImage);
 			IntPtr dib = Kernel32.GlobalLock(hdib);
 			Marshal.StructureToPtr(bih, dib, false);
+			for (int i = 0; i < palette / 4; i++)
+				Marshal.WriteInt32(dib, bih.biSize + i * 4, i * 255 / (palette / 4 - 1) * 0x10101);
 
 			TwImageMemXfer xfer = new TwImageMemXfer();
 			IntPtr buffer = Marshal.AllocHGlobal(setup.Preferred);
@@ -368,7 +372,7 @@ namespace MinoTia.Imaging.TwainLib
 					break;
 				for (int row = 0; row < xfer.Rows; row++)
 				{
-					IntPtr dest = new IntPtr((long)dib + bih.biSize + (long)(xfer.YOffset + row) * stride);
+					IntPtr dest = new IntPtr((long)dib + bih.biSize + palette + (long)(xfer.YOffset + row) * stride);
 					Kernel32.CopyMemory(dest, new IntPtr((long)buffer + (long)row * xfer.BytesPerRow),
 						Math.Min(xfer.BytesPerRow, stride));
 				}

@@ -11,23 +11,27 @@ namespace MinoTia.Imaging.Tests
         private const int Header = 40;
 
         /// <summary>
-        /// A 24-bit packed DIB in global memory whose rows hold the given BGR bytes, row 0 first.
+        /// A packed DIB in global memory whose rows hold the given bytes, row 0 first. An 8-bit DIB
+        /// leaves biClrUsed zero and gets the implied 256-entry gray color table.
         /// </summary>
-        private static IntPtr MakeDib(int width, byte[][] rows)
+        private static IntPtr MakeDib(int width, byte[][] rows, short bitCount = 24)
         {
-            int stride = (width * 24 + 31) / 32 * 4;
+            int stride = (width * bitCount + 31) / 32 * 4;
+            int palette = bitCount == 8 ? 1024 : 0;
             BITMAPINFOHEADER bih = new BITMAPINFOHEADER();
             bih.biSize = Header;
             bih.biWidth = width;
             bih.biHeight = rows.Length;
             bih.biPlanes = 1;
-            bih.biBitCount = 24;
+            bih.biBitCount = bitCount;
             bih.biSizeImage = stride * rows.Length;
-            IntPtr hdib = Kernel32.GlobalAlloc(Kernel32.GHND, Header + bih.biSizeImage);
+            IntPtr hdib = Kernel32.GlobalAlloc(Kernel32.GHND, Header + palette + bih.biSizeImage);
             IntPtr p = Kernel32.GlobalLock(hdib);
             Marshal.StructureToPtr(bih, p, false);
+            for (int i = 0; i < palette / 4; i++)
+                Marshal.WriteInt32(p, Header + i * 4, i * 0x10101);
             for (int y = 0; y < rows.Length; y++)
-                Marshal.Copy(rows[y], 0, new IntPtr((long)p + Header + y * stride), rows[y].Length);
+                Marshal.Copy(rows[y], 0, new IntPtr((long)p + Header + palette + y * stride), rows[y].Length);
             Kernel32.GlobalUnlock(hdib);
             return hdib;
         }
@@ -70,6 +74,20 @@ namespace MinoTia.Imaging.Tests
             Marshal.Copy(new IntPtr((long)Kernel32.GlobalLock(hdib) + Header), bits, 0, 12);
             Kernel32.GlobalFree(hdib);
             Assert.Equal(new byte[] { 9, 8, 7, 0, 6, 5, 4, 0, 3, 2, 1, 0 }, bits);
+        }
+
+        [Fact]
+        public void FlipBitMap_KeepsTheImpliedColorTableOfAn8BitDib()
+        {
+            IntPtr hdib = MakeDib(4, new[] { new byte[] { 1, 2, 3, 4 }, new byte[] { 5, 6, 7, 8 } }, 8);
+
+            Dib.FlipBitMap(hdib, 1);
+
+            byte[] dib = new byte[Header + 1024 + 8];
+            Marshal.Copy(Kernel32.GlobalLock(hdib), dib, 0, dib.Length);
+            Kernel32.GlobalFree(hdib);
+            Assert.Equal(new byte[] { 0, 0, 0, 0, 1, 1, 1, 0 }, new ArraySegment<byte>(dib, Header, 8));
+            Assert.Equal(new byte[] { 5, 6, 7, 8, 1, 2, 3, 4 }, new ArraySegment<byte>(dib, Header + 1024, 8));
         }
     }
 }

@@ -122,9 +122,17 @@ namespace MinoTia.Imaging.Tests
             Click("Draw");
             Drag(5, 5, 40, 30);
 
-            Assert.Single(((IGraphicSurface)_surface).Shapes);
+            ShapeCollection shapes = ((IGraphicSurface)_surface).Shapes;
+            Assert.Single(shapes);
+            bool changed = false;
+            shapes.ShapeCollectionChanged += delegate { changed = true; };
+            shapes.Remove(shapes[0]);
+            Assert.True(changed);
+
+            Drag(5, 5, 40, 30);
+            Assert.Single(shapes);
             _editor.Image = Ui.Page(100, 80, Color.White);
-            Assert.Empty(((IGraphicSurface)_surface).Shapes);
+            Assert.Empty(shapes);
         }
 
         [Fact]

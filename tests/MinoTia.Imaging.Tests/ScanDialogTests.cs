@@ -135,6 +135,8 @@ namespace MinoTia.Imaging.Tests
             Assert.Equal(new[] { new Size(6, 4), new Size(3, 5), new Size(4, 2) }, pages.ConvertAll(page => page.Size));
             Assert.Equal(new[] { Color.FromArgb(200, 30, 30).ToArgb(), Color.FromArgb(30, 30, 200).ToArgb(), Color.FromArgb(30, 160, 30).ToArgb() },
                 pages.ConvertAll(page => ((Bitmap)page).GetPixel(page.Width - 1, page.Height - 1).ToArgb()));
+            // The pages are scanned at 200 dpi; at another resolution Windows draws them scaled.
+            Assert.All(pages, page => Assert.Equal(new SizeF(200, 200), new SizeF(page.HorizontalResolution, page.VerticalResolution)));
         }
 
         [Fact]
