@@ -11,7 +11,7 @@ namespace MinoTia.Imaging
 		protected Point _ptLast = Point.Empty;
 		protected int _penWidth = 1;
 		protected Color _color = Color.Black;
-		protected bool _bmdrag = false;
+		protected bool _dragging = false;
 
 		public GraphicTool(IGraphicSurface gs)
 		{
@@ -86,15 +86,15 @@ namespace MinoTia.Imaging
 			// A press outside the visible area starts no drag, so later moves are ignored.
 			if (!_gs.ScreenClipRectangle.Contains(p))					
 				return;
-			_bmdrag = true;
+			_dragging = true;
 			StartSelection(_gs.GscToGoc(p));
 		}
 		protected virtual void OnMouseUp(object sender, MouseEventArgs e)
 		{
 			Point p = new Point(e.X, e.Y);
-			if (_bmdrag)
+			if (_dragging)
 			{
-				_bmdrag = false;					
+				_dragging = false;					
 				NormalizeScPoint(ref p);
 				EndSelection(_gs.GscToGoc(p));
 				_gs.Invalidate();
@@ -102,7 +102,7 @@ namespace MinoTia.Imaging
 		}
 		protected virtual void OnMouseMove(object sender, MouseEventArgs e)
 		{
-			if (_bmdrag)
+			if (_dragging)
 			{
 				Point p = new Point(e.X, e.Y);
 				NormalizeScPoint(ref p);
@@ -117,15 +117,15 @@ namespace MinoTia.Imaging
 		protected virtual void NormalizeScPoint(ref Point p)
 		{
 			Rectangle rectClip = _gs.ScreenClipRectangle;
-			Point pic = new Point(rectClip.Right, rectClip.Bottom);
+			Point ptFar = new Point(rectClip.Right, rectClip.Bottom);
 			if (p.X < rectClip.X)
 				p.X = rectClip.X;
 			if (p.Y < rectClip.Y)
 				p.Y = rectClip.Y;
-			if (p.X > pic.X)
-				p.X = pic.X;
-			if (p.Y > pic.Y)
-				p.Y = pic.Y;
+			if (p.X > ptFar.X)
+				p.X = ptFar.X;
+			if (p.Y > ptFar.Y)
+				p.Y = ptFar.Y;
 		}		
 		protected virtual Cursor Cursor
 		{
