@@ -275,7 +275,7 @@ namespace MinoTia.Imaging {
         }
 
         private void _cmdSelectSource_Click(object sender, Janus.Windows.UI.CommandBars.CommandEventArgs e) {
-            bool bres = _tw.Select();
+            _tw.Select();
         }
     }
 }
