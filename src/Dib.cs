@@ -68,27 +68,25 @@ namespace MinoTia.Imaging
 
 			
 			IntPtr lpbi = Kernel32.GlobalLock(hBM);
-			IntPtr lpBits = new IntPtr((long)lpbi);
+			IntPtr lpBits = lpbi;
 			
 			BITMAPINFO b = new BITMAPINFO();
 			Marshal.PtrToStructure(lpbi, b);
 			
-			int biWidth, biHeight, biSize, biSizeImage, biBitCount, biClrUsed;
+			int biWidth, biHeight, biSizeImage, biBitCount;
 			biWidth = b.bmiHeader.biWidth;
 			biHeight = b.bmiHeader.biHeight;
-			biSize = b.bmiHeader.biSize;
 			biSizeImage = b.bmiHeader.biSizeImage;
 			biBitCount = b.bmiHeader.biBitCount;
-			biClrUsed = b.bmiHeader.biClrUsed;
 
 			IntPtr hTempDIB = Kernel32.GlobalAlloc(Kernel32.GHND, biSizeImage);	  
 
 			// check the transform functions is verifying is the pointers are good
-			if (hTempDIB != new System.IntPtr(0)) 
+			if (hTempDIB != System.IntPtr.Zero) 
 			{
 
 				hBMPtr = Kernel32.GlobalLock(hTempDIB);
-				h = new IntPtr((long)hBMPtr);
+				h = hBMPtr;
 				
 				int biTotalLength = Marshal.SizeOf(typeof(BITMAPINFOHEADER));
 				biTotalLength += PaletteSize(lpBits, b.bmiHeader);
