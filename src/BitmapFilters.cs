@@ -23,7 +23,7 @@ namespace MinoTia.Imaging
 					Color c = bm.GetPixel(x, y);
 
 					//Calc. gray-value
-					int v = (int)((float)c.R * 0.3 + (float)c.G * 0.59 + (float)c.B * 0.11);
+					int v = (int)(c.R * 0.3 + c.G * 0.59 + c.B * 0.11);
 
 					bm.SetPixel(x, y, Color.FromArgb(v, v, v));
 				}
